@@ -53,6 +53,6 @@ public class Config
         Manga
     }
 
-    public static string AndroidAppUrl;
+    public static string AndroidAppUrl = "market://details?id=" + Application.identifier;
     public static string IOSAppUrl;
 }

@@ -23,11 +23,13 @@ public class InputController : SingletonNotPersistent<InputController>
     protected virtual void OnEnable()
     {
         LeanTouch.OnFingerDrag += OnFingerDrag;
+        LeanTouch.OnFingerSwipe += OnFingerSwipe;
     }
 
     protected virtual void OnDisable()
     {
         LeanTouch.OnFingerDrag -= OnFingerDrag;
+        LeanTouch.OnFingerSwipe -= OnFingerSwipe;
     }
 
     private void Awake()

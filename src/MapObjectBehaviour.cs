@@ -87,6 +87,7 @@ public class MapObjectBehaviour : MonoBehaviour
 	/// </summary>
 	void ClearPlatforms()
 	{
+		_generatedPlatforms.Clear();
 		for (int i = 0; i < PlatformsParent.transform.childCount; i++)
 		{
 			PlatformsParent.GetChild(i).gameObject.Recycle();

@@ -272,6 +272,7 @@ public class SoundManagerController : Singleton<SoundManagerController>
 		GameObject fxGo = Singleton<ResourceManager>.Instance.SoundPrefab.Spawn(transform);
 		SoundFxBehaviour sfx = fxGo.GetComponent<SoundFxBehaviour>();
 		sfx.SetUp(clip, volume, pitch);
+		StoredSounds.Add(sfx);
 	}
 
 	/// <summary>
