@@ -50,7 +50,7 @@ namespace UnityEngine
         {
             if (original is GameObject go) return Engine.Clone(go);
             var component = (Component)original;
-            GameObject clone = Engine.Clone(component.gameObject);
+            Engine.Clone(component.gameObject);
             return Engine.LastCloneMap[component];
         }
 

@@ -119,6 +119,7 @@ namespace UnityEngine
 
         public void Play()
         {
+            Debug.Log("Audio: " + (clip == null ? "no clip" : clip.name));
             isPlaying = true;
             _paused = false;
         }
