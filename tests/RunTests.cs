@@ -1,0 +1,117 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+    [Fact]
+    public void RunStartsOnTheFirstMapWithItsFrameParallaxStyleMusicHudAndFirstRunTutorial()
+    {
+        Play.Game(tutorialSeen: false);
+        MapBehaviour map = SingletonNotPersistent<MapManager>.Instance.GetCurrentMap();
+
+        Assert.Equal(MapStyle.Manga, map.MapStyle);
+        Assert.Equal(3, Play.All<PlatformBehaviour>().Count(p => p.transform.parent == map.MapObjects[0].PlatformsParent));
+        Assert.Equal(3, Play.All<CoinBehaviour>().Length);
+        Assert.Single(Play.All<MangaItemBehaviour>());
+        Assert.Equal(new Vector3(0, 7, 0).ToString(), SingletonNotPersistent<FramesManager>.Instance.GetCurrentFrame().TopCorner.transform.position.ToString());
+        ParallaxBehaviour parallax = SingletonNotPersistent<ParallaxManager>.Instance.CurrentParallax();
+        Assert.Equal(MapStyle.Manga, parallax.MapStyle);
+        Assert.True(parallax.IsOn);
+        Assert.Equal(MapStyle.Manga, SingletonNotPersistent<GameManager>.Instance.CurrentStyle);
+        Assert.Equal("MangaMusic", Play.Music().clip.name);
+        Assert.Equal(new[] { "SkinManga" }, Play.All<PlayerStyleType>().Select(s => s.name));
+        Assert.Equal("0", Play.Text("CoinsText"));
+        Assert.Equal("0", Play.Text("MangasText"));
+
+        Assert.NotNull(Play.Active("TutorialPopup"));
+        Assert.Equal(0, Time.timeScale);
+        Play.Do("click TapButton");
+        Assert.Null(Play.Active("TutorialPopup"));
+        Assert.Equal(1, Time.timeScale);
+
+        Play.Do("click PauseButton", "wait 0.5", "click PauseRestartButton", "wait 1");
+        Assert.Null(Play.Active("TutorialPopup"));
+        Assert.Equal(2, Singleton<SaveManager>.Instance.LoadGamesPlayedAmount());
+    }
+
+    [Fact]
+    public void PlayerRunsRightAndTheCameraFollowsInsideTheFrame()
+    {
+        Play.Game();
+        float startX = Play.Player.position.x;
+        Play.Do("wait 1");
+        Assert.True(Play.Player.position.x > startX + 3);
+        Assert.Equal("run", Play.Animation());
+
+        Play.Stand();
+        Play.Do("jump 0.1");
+        Assert.Equal("jump_up", Play.Animation());
+        Play.Do("wait 0.5");
+        Assert.Equal("jump_down", Play.Animation());
+        Play.Do("wait 1");
+        Assert.Equal("run", Play.Animation());
+
+        Transform camera = Camera.main.transform;
+        FrameBehaviour frame = SingletonNotPersistent<FramesManager>.Instance.GetCurrentFrame();
+        ScreenParams screen = SingletonNotPersistent<ScreenParams>.Instance;
+        Assert.InRange(camera.position.x, Play.Player.position.x, Play.Player.position.x + 6);
+        Assert.True(camera.position.x >= frame.LeftCorner.transform.position.x + screen.ScreenWorldWidth / 2);
+        Assert.InRange(camera.position.y, frame.BottomCorner.transform.position.y + screen.ScreenWorldHeight / 2,
+            frame.TopCorner.transform.position.y - screen.ScreenWorldHeight / 2);
+    }
+
+    static float Peak(float hold)
+    {
+        Play.Stand();
+        float ground = Play.Player.position.y;
+        float peak = ground;
+        var input = SingletonNotPersistent<InputController>.Instance;
+        input.OnJumpButtonDown();
+        for (int i = 0; i < 150; i++)
+        {
+            if (i == Mathf.RoundToInt(hold * 60)) input.OnJumpButtonUp();
+            Engine.Step();
+            peak = System.Math.Max(peak, Play.Player.position.y);
+        }
+        return peak - ground;
+    }
+
+    [Fact]
+    public void HoldingJumpLongerJumpsHigherUpToTheCap()
+    {
+        Play.Game();
+        float low = Peak(0.05f);
+        float high = Peak(0.3f);
+        float capped = Peak(0.6f);
+
+        Assert.True(low > 1);
+        Assert.True(high > low + 1);
+        Assert.True(capped > high);
+        Assert.Equal(capped, Peak(1.5f), 1);
+    }
+
+    [Fact]
+    public void SlideBoostsForItsTimeAndDropsThroughAPlatform()
+    {
+        Play.Game(level: g => g.PercentOfObstacleOnPlatform = 0);
+        Play.Do("wait 1", "click SlideButton");
+        var movement = SingletonNotPersistent<PlayerMovement>.Instance;
+        Assert.True(movement.Sliding);
+        Assert.Equal("slide", Play.Animation());
+        Assert.Contains("Slide", Play.Effects());
+        Assert.True(movement.Rigidbody2D.velocity.x > Config.MinMoovingSpeed + 2);
+
+        Play.Do("wait 0.6");
+        Assert.False(movement.Sliding);
+        Assert.True(movement.Rigidbody2D.velocity.x < Config.MinMoovingSpeed + 1);
+
+        Play.Stand();
+        Transform platform = Play.All<PlatformBehaviour>().First().transform;
+        Play.Player.position = platform.position + new Vector3(0, 1, 0);
+        Play.Do("wait 1");
+        Assert.Equal(platform.position.y + 0.25f, Play.Player.position.y, 2);
+        Play.Do("click SlideButton", "wait 1");
+        Assert.Equal(-6, Play.Player.position.y, 2);
+    }
+}
