@@ -13,13 +13,16 @@ using Xunit;
 public static class Play
 {
     public static readonly List<string> Exceptions = new List<string>();
+    public static readonly List<string> Log = new List<string>();
 
     public static void Menu()
     {
         Scenes.Start();
         Exceptions.Clear();
+        Log.Clear();
         Application.logMessageReceived += (text, stack, type) =>
         {
+            Log.Add(text);
             if (type == LogType.Exception) Exceptions.Add(text);
         };
     }

@@ -115,3 +115,94 @@ public class RunTests
         Assert.Equal(-6, Play.Player.position.y, 2);
     }
 }
+
+public class ActionTests
+{
+    [Fact]
+    public void DragOnAnObstacleAttacksItScoresByDistanceWithItsWordAndTicksTheScore()
+    {
+        Play.Game();
+        Play.Stand();
+        GameObject box = Play.Obstacle(3);
+        Play.Drag(box.transform.position);
+
+        Assert.False(box.activeSelf);
+        Assert.Equal("attack", Play.Animation(1));
+        var center = new Vector2(Play.Player.position.x, Play.Player.position.y + 1.8f);
+        int expected = (int)(100 / Vector2.Distance(center, box.transform.position));
+        Assert.Equal(expected, SingletonNotPersistent<ScoreGameManager>.Instance.Score);
+        Assert.Equal("great", Play.Text("AttackTextPopup"));
+        Assert.Contains("Blade", string.Join(",", Play.Effects()));
+
+        Play.Do("wait 5.5");
+        Assert.Equal(expected.ToString(), Play.Text("ScoreText"));
+    }
+
+    [Fact]
+    public void FlyAttackBreaksWhatItReachesAndRingsOnUndestroyables()
+    {
+        Play.Game();
+        Play.Stand();
+        Play.Do("jump 0.05");
+        GameObject box = Play.Obstacle(4);
+        Play.Drag(box.transform.position);
+        Play.Do("wait 1");
+        Assert.False(box.activeSelf);
+        Assert.Equal(0, SingletonNotPersistent<ScoreGameManager>.Instance.Score);
+
+        GameObject saw = Play.Obstacle(3, undestroyable: true);
+        Play.Drag(saw.transform.position);
+        Play.Do("wait 1");
+        Assert.True(saw.activeSelf);
+        Assert.Contains("Audio: Metal", Play.Log);
+        Assert.Empty(Play.All<FlyAttackBehaviour>());
+    }
+
+    [Fact]
+    public void CoinsAndMangasPickedUpAreSavedShownHeardAndRecycled()
+    {
+        Play.Game(level: g => g.AmountOfCoins = g.AmountOfMangas = 0);
+        var coin = Singleton<ResourceManager>.Instance.CoinPrefab.Spawn(Play.Player.position + new Vector3(2, 0.5f, 0));
+        var manga = Singleton<ResourceManager>.Instance.MangaItemPrefab.Spawn(Play.Player.position + new Vector3(4, 0.5f, 0));
+        Play.Do("wait 0.8");
+
+        Assert.False(coin.activeSelf);
+        Assert.False(manga.activeSelf);
+        var save = Singleton<SaveManager>.Instance;
+        Assert.Equal(1, save.LoadCoins());
+        Assert.Equal(1, save.LoadMangas());
+        Assert.Equal(1, save.CoinsAmountInSession);
+        Assert.Equal(1, save.MangasAmountInSession);
+        Assert.Equal("1", Play.Text("CoinsText"));
+        Assert.Equal("1", Play.Text("MangasText"));
+        Assert.Contains("Audio: PickUpCoins", Play.Log);
+        Assert.Contains("Audio: PickUpManga", Play.Log);
+        Assert.Same(coin, Singleton<ResourceManager>.Instance.CoinPrefab.Spawn(Vector3.zero));
+    }
+
+    [Fact]
+    public void AtTheMapsEndThePlayerDropsIntoTheNextMapAndGoesOnInItsStyle()
+    {
+        Play.Game();
+        var maps = SingletonNotPersistent<MapManager>.Instance;
+        float hudX = Play.Active("ScorePanel").transform.position.x;
+        Play.Do("wait 10");
+
+        Assert.Equal(MapStyle.Naruto, SingletonNotPersistent<GameManager>.Instance.CurrentStyle);
+        Assert.Equal("MapNaruto", maps.GetCurrentMap().name);
+        Assert.False(maps.GetPrevMap().gameObject.activeSelf);
+        Assert.Equal("NarutoMusic", Play.Music().clip.name);
+        Assert.Equal(new[] { "SkinNaruto" }, Play.All<PlayerStyleType>().Select(s => s.name));
+        Assert.Equal(-20, Play.Player.position.y, 1);
+        Assert.Equal(-7, SingletonNotPersistent<FramesManager>.Instance.GetCurrentFrame().TopCorner.transform.position.y, 2);
+        Assert.Equal(MapStyle.Naruto, SingletonNotPersistent<ParallaxManager>.Instance.CurrentParallax().MapStyle);
+        Assert.Equal(hudX, Play.Active("ScorePanel").transform.position.x, 1);
+        Assert.InRange(SingletonNotPersistent<PlayerMovement>.Instance.Rigidbody2D.velocity.x, Config.MinMoovingSpeed + 1, Config.MaxMoovingSpeed);
+
+        Play.Do("wait 6");
+        Assert.Equal(MapStyle.Manga, SingletonNotPersistent<GameManager>.Instance.CurrentStyle);
+        Assert.Equal(-34, Play.Player.position.y, 1);
+        Play.Die();
+        Assert.EndsWith("metric4=2", Play.Hits.Last(h => h.StartsWith("event Game/GameOver")));
+    }
+}

@@ -321,7 +321,7 @@ namespace UnityEngine
             go.tag = source.tag;
             go.layer = source.layer;
             go.activeSelf = source.activeSelf;
-            if (parent != null) go.transform.SetParent(parent);
+            if (parent != null) go.transform.SetParent(parent, false);
             map[source] = go;
             map[source.transform] = go.transform;
             foreach (Component c in source.components)

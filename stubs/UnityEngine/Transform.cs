@@ -13,7 +13,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return _parent; } set { SetParent(value); } }
+        public Transform parent { get { return _parent; } }
 
         public Transform root { get { return _parent == null ? this : _parent.root; } }
 
@@ -21,12 +21,20 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
-        public void SetParent(Transform newParent)
+        /// <summary>Keeps the world position and rotation unless worldPositionStays is false.</summary>
+        public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
             bool wasActive = gameObject.activeInHierarchy;
+            Vector3 worldPosition = position;
+            Quaternion worldRotation = rotation;
             if (_parent != null) _parent.children.Remove(this);
             _parent = newParent;
             if (newParent != null) newParent.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                rotation = worldRotation;
+            }
             if (wasActive != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, !wasActive);
         }
 
