@@ -355,7 +355,7 @@ public static class Scenes
         trail.AddComponent<Rigidbody2D>().isKinematic = true;
         trail.AddComponent<AttackTouchTrailBehaviour>();
 
-        GameObject player = Obj("Player", null, -25, -5.9f);
+        GameObject player = Obj("Player", null, 5, -12.9f);
         player.tag = "Player";
         player.AddComponent<Rigidbody2D>();
         Box(player, 1, 2.5f, false, 1.25f);
@@ -375,9 +375,9 @@ public static class Scenes
         player.AddComponent<PlayerAttackBehaviour>().AttackTouchTrail = trail;
         player.AddComponent<PlayerSwitchStyle>();
 
-        GameObject camera = Obj("Main Camera", null, -20, 0);
+        GameObject camera = Obj("Main Camera");
         camera.tag = "MainCamera";
-        camera.transform.localPosition = new Vector3(-20, 0, -10);
+        camera.transform.localPosition = new Vector3(10, -7, -10);
         camera.AddComponent<Camera>().orthographicSize = 5;
         camera.AddComponent<ScreenParams>();
         var follow = camera.AddComponent<CameraFollowPlayer>();
@@ -429,8 +429,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A map 60 wide and 14 high around its origin: the ground stops 6 short of the right edge, so
-    /// the player drops into the next map, which is placed below and to the right.
+    /// A map 60 wide and 14 high with its origin at the top left corner: the ground stops 6 short of
+    /// the right edge, so the player drops into the next map, which is placed below and to the right.
     /// </summary>
     static MapBehaviour Map(string name, MapStyle style, bool active)
     {
@@ -438,10 +438,10 @@ public static class Scenes
         go.SetActive(active);
         var map = go.AddComponent<MapBehaviour>();
         map.MapStyle = style;
-        map.LeftWidthPointMap = Obj("Left", go.transform, -30, 0).transform;
-        map.RightWidthPointMap = Obj("Right", go.transform, 30, 0).transform;
-        map.TopHeightPointMap = Obj("Top", go.transform, 0, 7).transform;
-        map.BottomHeightPointMap = Obj("Bottom", go.transform, 0, -7).transform;
+        map.LeftWidthPointMap = Obj("Left", go.transform, 0, -7).transform;
+        map.RightWidthPointMap = Obj("Right", go.transform, 60, -7).transform;
+        map.TopHeightPointMap = Obj("Top", go.transform, 30, 0).transform;
+        map.BottomHeightPointMap = Obj("Bottom", go.transform, 30, -14).transform;
         map.PlatformPrefab = _platformPrefab;
         map.ObstaclePrefabs = new[]
         {
@@ -449,19 +449,19 @@ public static class Scenes
             new MapObstacleElement { GameObject = _sawObstaclePrefab, IsUndestroyable = true }
         };
 
-        GameObject ground = Obj("Ground", go.transform, -3, -6.5f);
+        GameObject ground = Obj("Ground", go.transform, 27, -13.5f);
         ground.tag = "Ground";
         Box(ground, 54, 1);
         Sprite(ground, 54, 1);
 
-        GameObject end = Obj("TriggerEndMap", go.transform, 22, 0);
+        GameObject end = Obj("TriggerEndMap", go.transform, 52, -7);
         Box(end, 1, 14, true);
         map.TriggerEndMapBehaviour = end.AddComponent<TriggerEndMapBehaviour>();
 
         map.RessurationPointsParent = Obj("RessurationPoints", go.transform).transform;
-        foreach (float x in new[] { -28f, -16f, -4f, 8f })
+        foreach (float x in new[] { 2f, 14f, 26f, 38f })
         {
-            Obj("Point", map.RessurationPointsParent, x, -5.5f);
+            Obj("Point", map.RessurationPointsParent, x, -12.5f);
         }
 
         GameObject objects = Obj("MapObjects", go.transform);
@@ -476,9 +476,9 @@ public static class Scenes
         mapObject.DownPlatforms = new Transform[4];
         for (int i = 0; i < 4; i++)
         {
-            Obj("Ground" + i, mapObject.GroundPositionsParent, -12 + 8 * i, -5.5f);
-            mapObject.DownPlatforms[i] = Obj("Down" + i, mapObject.PlatformPositionsParent, -14 + 8 * i, -2.8f).transform;
-            mapObject.TopPlatforms[i] = Obj("Top" + i, mapObject.PlatformPositionsParent, -18 + 8 * i, 0.2f).transform;
+            Obj("Ground" + i, mapObject.GroundPositionsParent, 18 + 8 * i, -12.5f);
+            mapObject.DownPlatforms[i] = Obj("Down" + i, mapObject.PlatformPositionsParent, 16 + 8 * i, -9.8f).transform;
+            mapObject.TopPlatforms[i] = Obj("Top" + i, mapObject.PlatformPositionsParent, 12 + 8 * i, -6.8f).transform;
         }
         map.MapObjects = new[] { mapObject };
         return map;

@@ -14,7 +14,7 @@ public class RunTests
         Assert.Equal(3, Play.All<PlatformBehaviour>().Count(p => p.transform.parent == map.MapObjects[0].PlatformsParent));
         Assert.Equal(3, Play.All<CoinBehaviour>().Length);
         Assert.Single(Play.All<MangaItemBehaviour>());
-        Assert.Equal(new Vector3(0, 7, 0).ToString(), SingletonNotPersistent<FramesManager>.Instance.GetCurrentFrame().TopCorner.transform.position.ToString());
+        Assert.Equal(new Vector3(30, 0, 0).ToString(), SingletonNotPersistent<FramesManager>.Instance.GetCurrentFrame().TopCorner.transform.position.ToString());
         ParallaxBehaviour parallax = SingletonNotPersistent<ParallaxManager>.Instance.CurrentParallax();
         Assert.Equal(MapStyle.Manga, parallax.MapStyle);
         Assert.True(parallax.IsOn);
@@ -112,7 +112,7 @@ public class RunTests
         Play.Do("wait 1");
         Assert.Equal(platform.position.y + 0.25f, Play.Player.position.y, 2);
         Play.Do("click SlideButton", "wait 1");
-        Assert.Equal(-6, Play.Player.position.y, 2);
+        Assert.Equal(-13, Play.Player.position.y, 2);
     }
 }
 
@@ -193,15 +193,15 @@ public class ActionTests
         Assert.False(maps.GetPrevMap().gameObject.activeSelf);
         Assert.Equal("NarutoMusic", Play.Music().clip.name);
         Assert.Equal(new[] { "SkinNaruto" }, Play.All<PlayerStyleType>().Select(s => s.name));
-        Assert.Equal(-20, Play.Player.position.y, 1);
-        Assert.Equal(-7, SingletonNotPersistent<FramesManager>.Instance.GetCurrentFrame().TopCorner.transform.position.y, 2);
+        Assert.Equal(-27, Play.Player.position.y, 1);
+        Assert.Equal(-14, SingletonNotPersistent<FramesManager>.Instance.GetCurrentFrame().TopCorner.transform.position.y, 2);
         Assert.Equal(MapStyle.Naruto, SingletonNotPersistent<ParallaxManager>.Instance.CurrentParallax().MapStyle);
         Assert.Equal(hudX, Play.Active("ScorePanel").transform.position.x, 1);
         Assert.InRange(SingletonNotPersistent<PlayerMovement>.Instance.Rigidbody2D.velocity.x, Config.MinMoovingSpeed + 1, Config.MaxMoovingSpeed);
 
         Play.Do("wait 6");
         Assert.Equal(MapStyle.Manga, SingletonNotPersistent<GameManager>.Instance.CurrentStyle);
-        Assert.Equal(-34, Play.Player.position.y, 1);
+        Assert.Equal(-41, Play.Player.position.y, 1);
         Play.Die();
         Assert.EndsWith("metric4=2", Play.Hits.Last(h => h.StartsWith("event Game/GameOver")));
     }
