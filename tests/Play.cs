@@ -25,6 +25,7 @@ public static class Play
             Log.Add(text);
             if (type == LogType.Exception) Exceptions.Add(text);
         };
+        Engine.Step();
     }
 
     /// <summary>Loads the Game scene from the menu; level changes the generator before the run starts.</summary>
