@@ -80,12 +80,14 @@ public class RulesTests
         Play.Do("wait 0.3");
         Assert.Equal("run", Play.Animation());
 
+        Play.Player.position += new Vector3(0, 8, 0);
+        Play.Do("wait 0.2");
+        Assert.Equal("jump_down", Play.Animation());
         animator.ChangeState(PlayerAnimatorController.AnimationState.SlashAttackDown);
-        animator.ChangeState(PlayerAnimatorController.AnimationState.Fall);
+        Engine.Step();
         Assert.Equal("jump_down_slash", Play.Animation());
-        Play.Do("wait 0.1");
-        animator.ChangeState(PlayerAnimatorController.AnimationState.Jump);
-        Assert.Equal("jump_up", Play.Animation());
+        Play.Do("wait 0.15");
+        Assert.Equal("jump_down", Play.Animation());
     }
 
     [Fact]

@@ -245,11 +245,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool HasMessage(MonoBehaviour mb, string message, int argCount)
-        {
-            return FindMessage(mb.GetType(), message, argCount) != null;
-        }
-
         static MethodInfo FindMessage(Type type, string message, int argCount)
         {
             if (Messages.TryGetValue((type, message), out MethodInfo cached)) return cached;

@@ -37,8 +37,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
-
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 
@@ -166,8 +164,6 @@ namespace UnityEngine
         public static float Clamp01(float value) { return Clamp(value, 0, 1); }
 
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
     }

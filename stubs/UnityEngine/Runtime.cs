@@ -43,7 +43,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Keypad1,
         Keypad2
     }
@@ -154,10 +153,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Values[key] = value; }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void Save() { }
 
         public static void DeleteAll() { Values.Clear(); }
     }
