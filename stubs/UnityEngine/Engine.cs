@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<Object> PendingDestroy = new List<Object>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
-        internal static Dictionary<Object, Object> LastCloneMap;
 
         static readonly List<MonoBehaviour> Built = new List<MonoBehaviour>();
         static readonly Dictionary<(Type, string), MethodInfo> Messages = new Dictionary<(Type, string), MethodInfo>();
@@ -303,7 +302,6 @@ namespace UnityEngine
             {
                 if (pair.Key is Component source) CopyFields(source, (Component)pair.Value, map);
             }
-            LastCloneMap = map;
             foreach (MonoBehaviour mb in behaviours) Added(mb);
             return clone;
         }

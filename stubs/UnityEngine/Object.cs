@@ -46,17 +46,9 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.persistent = true;
         }
 
-        public static Object Instantiate(Object original)
+        public static GameObject Instantiate(GameObject original)
         {
-            if (original is GameObject go) return Engine.Clone(go);
-            var component = (Component)original;
-            Engine.Clone(component.gameObject);
-            return Engine.LastCloneMap[component];
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original);
+            return Engine.Clone(original);
         }
 
         public static Object FindObjectOfType(Type type)
