@@ -95,8 +95,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject gameObject { get { return this; } }
-
         public bool activeSelf { get { return _activeSelf; } internal set { _activeSelf = value; } }
 
         public bool activeInHierarchy

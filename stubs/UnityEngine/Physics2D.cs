@@ -74,7 +74,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
     }
 
@@ -108,7 +107,7 @@ namespace UnityEngine
                 float far = distance;
                 if (!Slab(origin.x, direction.x, b.min.x, b.max.x, ref near, ref far)) continue;
                 if (!Slab(origin.y, direction.y, b.min.y, b.max.y, ref near, ref far)) continue;
-                hits.Add(new RaycastHit2D { collider = c, distance = near, point = origin + direction * near });
+                hits.Add(new RaycastHit2D { collider = c, distance = near });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

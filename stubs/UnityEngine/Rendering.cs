@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
@@ -48,23 +47,20 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A blank placeholder texture.</summary>
     public class Texture2D : Object
     {
-        public int width;
-        public int height;
-
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     /// <summary>A blank placeholder: only its size in world units is known.</summary>
     public sealed class Sprite : Object
     {
-        public Texture2D texture;
         public Bounds bounds;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, bounds = new Bounds(Vector3.zero, rect.size / pixelsPerUnit) };
+            return new Sprite { bounds = new Bounds(Vector3.zero, rect.size / pixelsPerUnit) };
         }
     }
 
