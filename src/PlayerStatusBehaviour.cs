@@ -40,8 +40,12 @@ public class PlayerStatusBehaviour : SingletonNotPersistent<PlayerStatusBehaviou
         var rb = GetComponent<Rigidbody2D>();
         // Revival always sets gravity scale to 1, whatever it was before death.
         rb.gravityScale = 1;
-        transform.position =
-            SingletonNotPersistent<MapManager>.Instance.GetCurrentMap().GetNearestResPos(transform.position.x);
+        // The next map is made current as soon as the camera sees the end, so until the player
+        // reaches it, it is still in the previous map.
+        MapManager mapManager = SingletonNotPersistent<MapManager>.Instance;
+        MapBehaviour map = transform.position.x < mapManager.GetCurrentMap().LeftWidthPointMap.position.x
+            ? mapManager.GetPrevMap() : mapManager.GetCurrentMap();
+        transform.position = map.GetNearestResPos(transform.position.x);
     }
 
     /// <summary>

@@ -57,6 +57,24 @@ public class DeathTests
     }
 
     [Fact]
+    public void ContinuingInAMapsLastStretchRevivesOnARespawnPointOfThatMapAndTheRunDropsIntoTheNext()
+    {
+        Play.Game();
+        MapManager maps = SingletonNotPersistent<MapManager>.Instance;
+        MapBehaviour first = maps.GetCurrentMap();
+        Play.Player.position = new Vector3(40, -12.9f, 0);
+        Play.Do("wait 0.3");
+        Assert.NotSame(first, maps.GetCurrentMap());
+        GameObject box = Play.Obstacle(2);
+        Play.Do("wait 2.5", "click WatchVideoAndContinueButton", "wait 1");
+        box.Recycle();
+        Assert.Equal(new Vector3(38, -12.5f, 0).ToString(), Play.Player.position.ToString());
+        Play.Do("click ContinueButton", "wait 4");
+        Assert.InRange(Play.Player.position.x, maps.GetCurrentMap().LeftWidthPointMap.position.x, 1000);
+        Assert.Contains("Audio: Landing", Play.Log);
+    }
+
+    [Fact]
     public void ContinuingWithAnAdRevivesPausedWhenFinishedElseOpensTheDeadPanel()
     {
         Play.Game();
