@@ -1,6 +1,7 @@
 // The start: loads the Menu scene and runs frames; each line typed on stdin is the player's input.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,7 +13,12 @@ public static class Program
 
     public static void Main()
     {
+        // As Unity's player, keep PlayerPrefs per user between starts.
+        PlayerPrefs.FilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+            Scenes.Identifier, "PlayerPrefs.txt");
         Scenes.Start();
+        // The Menu's first frame (its Start messages) runs before any input, as in Unity's player.
+        Engine.Step();
         Console.WriteLine(Help);
         string line;
         while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
@@ -108,7 +114,7 @@ public static class Program
         Engine.Step();
     }
 
-    /// <summary>The scene, its active texts and popups, the totals, the player and the obstacles on screen.</summary>
+    /// <summary>The scene, its active popups, texts, buttons and toggles, the totals, the player and the obstacles on screen.</summary>
     public static string Screenshot()
     {
         var text = new System.Text.StringBuilder();
@@ -119,6 +125,10 @@ public static class Program
         string[] texts = UnityEngine.Object.FindObjectsOfType(typeof(Text)).Cast<Text>()
             .Where(t => t.text != "").Select(t => t.name + "=" + t.text).ToArray();
         text.AppendLine("texts: " + string.Join(", ", texts));
+        text.AppendLine("buttons: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType(typeof(Button)).Select(b => b.name)));
+        string[] toggles = UnityEngine.Object.FindObjectsOfType(typeof(Toggle)).Cast<Toggle>()
+            .Select(t => t.name + "=" + (t.isOn ? "on" : "off")).ToArray();
+        text.AppendLine("toggles: " + string.Join(", ", toggles));
         SaveManager save = Singleton<SaveManager>.Instance;
         ScoreGameManager score = SingletonNotPersistent<ScoreGameManager>.Instance;
         text.AppendLine("coins: " + save.LoadCoins() + ", mangas: " + save.LoadMangas() + ", best score: " + save.LoadBestScore() +

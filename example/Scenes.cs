@@ -21,12 +21,14 @@ public static class Scenes
     static GameObject _musicPrefab;
     static GameObject _soundPrefab;
 
+    public const string Identifier = "com.example.runner";
+
     /// <summary>Starts the game as the player does: fresh engine, prefabs, the Menu scene.</summary>
     public static void Start()
     {
         Engine.Reset();
         Physics2D.gravity = new Vector2(0, -40);
-        Application.identifier = "com.example.runner";
+        Application.identifier = Identifier;
         SceneManager.Builders["Menu"] = BuildMenu;
         SceneManager.Builders["Game"] = BuildGame;
         BuildPrefabs();
@@ -314,7 +316,7 @@ public static class Scenes
         GameObject systems = Obj("GameSystems");
         var mapsGenerator = systems.AddComponent<MapsGeneratorManager>();
         mapsGenerator.AmountOfPlatforms = 3;
-        mapsGenerator.AmountOfGroundObstacles = 0;
+        mapsGenerator.AmountOfGroundObstacles = 2;
         mapsGenerator.PercentOfObstacleOnPlatform = 100;
         mapsGenerator.AmountOfCoins = 3;
         mapsGenerator.AmountOfMangas = 1;

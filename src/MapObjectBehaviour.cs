@@ -142,7 +142,6 @@ public class MapObjectBehaviour : MonoBehaviour
 	void SpawnOnGoundObstacles()
 	{
 		int maxAmount = MapsGeneratorManager.Instance.AmountOfGroundObstacles;
-		if (maxAmount <= 0) return;
 
 		for (int i = 0; i < _groundPositions.Length; i++)
 		{

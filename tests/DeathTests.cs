@@ -59,7 +59,7 @@ public class DeathTests
     [Fact]
     public void ContinuingInAMapsLastStretchRevivesOnARespawnPointOfThatMapAndTheRunDropsIntoTheNext()
     {
-        Play.Game();
+        Play.Game(level: Play.EmptyGround);
         MapManager maps = SingletonNotPersistent<MapManager>.Instance;
         MapBehaviour first = maps.GetCurrentMap();
         Play.Player.position = new Vector3(40, -12.9f, 0);

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,6 +17,31 @@ public class MenuTests
         Assert.Equal("Menu", SceneManager.ActiveSceneName);
         Assert.Equal("MainMenuMusic", Play.Music().clip.name);
         Assert.Contains("screen Main Menu", Play.Hits);
+    }
+
+    [Fact]
+    public void ASecondStartKeepsTheCoinsAndMutedMusicAndSkipsTheTutorial()
+    {
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "PlayerPrefs.txt");
+        try
+        {
+            Play.Menu();
+            Assert.Contains("buttons: PlayButton, SettingsButton, LeaderboardsButton, RateUsButton, EmailUsButton, QuitButton", Program.Screenshot());
+            Play.Do("click SettingsButton", "toggle MusicToggle", "click BackButton", "click PlayButton", "wait 2", "click TapButton");
+            SingletonNotPersistent<CoinsManager>.Instance.AddCoins(2);
+
+            Play.Menu();
+            Assert.Contains("coins: 2,", Program.Screenshot());
+            Play.Do("click SettingsButton");
+            Assert.Contains("toggles: SoundsToggle=off, MusicToggle=on", Program.Screenshot());
+            Play.Do("click BackButton", "click PlayButton", "wait 2");
+            Assert.Null(Play.Music());
+            Assert.Null(Play.Active("TutorialPopup"));
+        }
+        finally
+        {
+            PlayerPrefs.FilePath = null;
+        }
     }
 
     [Fact]

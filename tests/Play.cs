@@ -46,6 +46,15 @@ public static class Play
         Assert.Equal("Game", SceneManager.ActiveSceneName);
     }
 
+    /// <summary>A level whose ground obstacles are generated under an inactive parent, out of the run's way.</summary>
+    public static void EmptyGround(MapsGeneratorManager generator)
+    {
+        foreach (MapBehaviour map in generator.GetComponent<MapManager>().Maps)
+        {
+            map.MapObjects[0].GroundObstaclesParent.gameObject.SetActive(false);
+        }
+    }
+
     public static void Do(params string[] lines)
     {
         foreach (string line in lines) Program.Execute(line);

@@ -38,7 +38,7 @@ public class RunTests
     [Fact]
     public void PlayerRunsRightAndTheCameraFollowsInsideTheFrame()
     {
-        Play.Game();
+        Play.Game(level: Play.EmptyGround);
         float startX = Play.Player.position.x;
         Play.Do("wait 1");
         Assert.True(Play.Player.position.x > startX + 3);
@@ -94,7 +94,11 @@ public class RunTests
     [Fact]
     public void SlideBoostsForItsTimeAndDropsThroughAPlatform()
     {
-        Play.Game(level: g => g.PercentOfObstacleOnPlatform = 0);
+        Play.Game(level: g =>
+        {
+            g.PercentOfObstacleOnPlatform = 0;
+            Play.EmptyGround(g);
+        });
         Play.Do("wait 1", "click SlideButton");
         var movement = SingletonNotPersistent<PlayerMovement>.Instance;
         Assert.True(movement.Sliding);
@@ -183,7 +187,7 @@ public class ActionTests
     [Fact]
     public void AtTheMapsEndThePlayerDropsIntoTheNextMapAndGoesOnInItsStyle()
     {
-        Play.Game();
+        Play.Game(level: Play.EmptyGround);
         var maps = SingletonNotPersistent<MapManager>.Instance;
         float hudX = Play.Active("ScorePanel").transform.position.x;
         Play.Do("wait 10");

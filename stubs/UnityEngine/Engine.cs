@@ -35,7 +35,7 @@ namespace UnityEngine
             _fixedTime = 0;
             Time.Reset();
             Input.Reset();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Reset();
             Application.Reset();
             Physics2D.Reset();
             SceneManager.Reset();

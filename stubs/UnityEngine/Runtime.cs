@@ -1,7 +1,10 @@
 // Stand-ins for Unity's Time, Input, Debug, Application, PlayerPrefs, Screen, Social and
-// SceneManager: plain in-memory versions for this game's host. Not Unity's code.
+// SceneManager: plain in-memory versions for this game's host (PlayerPrefs kept in a file when the
+// host names one). Not Unity's code.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine.SocialPlatforms.Impl;
 
 namespace UnityEngine
@@ -152,9 +155,28 @@ namespace UnityEngine
             return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
-        public static void SetInt(string key, int value) { Values[key] = value; }
+        /// <summary>Host-facing: the file the prefs are kept in between starts; null keeps them in memory.</summary>
+        public static string FilePath;
 
-        public static void DeleteAll() { Values.Clear(); }
+        public static void SetInt(string key, int value)
+        {
+            Values[key] = value;
+            if (FilePath == null) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllLines(FilePath, Values.Select(v => v.Key + "=" + v.Value));
+        }
+
+        /// <summary>Empties the prefs, then reads the file's, if there is one.</summary>
+        internal static void Reset()
+        {
+            Values.Clear();
+            if (FilePath == null || !File.Exists(FilePath)) return;
+            foreach (string line in File.ReadAllLines(FilePath))
+            {
+                string[] pair = line.Split('=');
+                Values[pair[0]] = int.Parse(pair[1]);
+            }
+        }
     }
 
     public static class Screen
