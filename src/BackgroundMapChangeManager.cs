@@ -80,7 +80,7 @@ public class BackgroundMapChangeManager : SingletonNotPersistent<BackgroundMapCh
         MapBehaviour currentMap = SingletonNotPersistent<MapManager>.Instance.GetCurrentMap();
         SpriteRenderer sprite = gObject.GetComponent<SpriteRenderer>();
         float width = sprite.sprite.bounds.size.x;
-        float height = sprite.sprite.bounds.size.x;
+        float height = sprite.sprite.bounds.size.y;
         float newScaleHorizontal = VerticalScale + currentMap.GetWidth() / width;
         float newScaleVertical = HorizontalScale + currentMap.GetHeight() / height;
         gObject.transform.localScale = new Vector3(newScaleHorizontal, newScaleVertical, transform.localScale.z);

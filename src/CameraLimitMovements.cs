@@ -2,7 +2,8 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// Clamps the camera inside the current frame's corners every frame; there is no right-hand limit.
+/// Clamps the camera inside the current frame's corners, and never left of MinX, every frame; there
+/// is no right-hand limit.
 /// </summary>
 public class CameraLimitMovements : SingletonNotPersistent<CameraLimitMovements>
 {
@@ -39,7 +40,7 @@ public class CameraLimitMovements : SingletonNotPersistent<CameraLimitMovements>
         var minY = frame.BottomCorner.transform.position.y + worldHeight / 2;
         var maxY = frame.TopCorner.transform.position.y - worldHeight / 2;
 
-        var minX = frame.LeftCorner.transform.position.x + worldWidth / 2;
+        var minX = Mathf.Max(frame.LeftCorner.transform.position.x + worldWidth / 2, MinX);
 
         if (_usingYLimits) y = Mathf.Clamp(transform.position.y, minY, maxY);
         // Upper bound is float.MaxValue, so only the left side is limited.

@@ -45,7 +45,7 @@ public class FlyAttackBehaviour : MonoBehaviour
     {
         if (_enemyTransform == null) return;
         // Step scales with the remaining distance, so the projectile slows as it closes in.
-        transform.Translate((_enemyTransform.position - transform.position) * _flySpeed * Time.deltaTime);
+        transform.Translate((_enemyTransform.position - transform.position) * _flySpeed * Time.deltaTime, Space.World);
 
         //rotation
         var heading = _enemyTransform.position - transform.position;

@@ -47,7 +47,7 @@ public class InputController : SingletonNotPersistent<InputController>
             // Reports the total hold time every frame while the jump button is down.
             OnFingerHeldSetControl(_jumpTimePressed);
         }
-        else if (Math.Abs(_jumpTimePressed) > 0.1f)
+        else if (Math.Abs(_jumpTimePressed) > 0)
         {
             _jumpTimePressed = 0;
         }

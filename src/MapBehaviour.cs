@@ -40,14 +40,16 @@ public class MapBehaviour : MonoBehaviour
 	public Vector3 GetNearestResPos(float playerXPos)
 	{
 		Vector3 nearestResPos = Vector3.zero;
+		bool found = false;
 		for (int i = 0; i < RessurationPoints.Count; i++)
 		{
 			Transform ressurationPoint = RessurationPoints[i];
 			if (playerXPos > ressurationPoint.position.x)
 			{
-				if (nearestResPos.x < ressurationPoint.position.x)
+				if (!found || nearestResPos.x < ressurationPoint.position.x)
 				{
 					nearestResPos = ressurationPoint.position;
+					found = true;
 				}	
 			}
 		}

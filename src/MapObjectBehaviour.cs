@@ -35,7 +35,7 @@ public class MapObjectBehaviour : MonoBehaviour
 		
 		// Row 0 holds the top platforms and row 1 the down ones. The loop expects DownPlatforms to
 		// be at least as long as TopPlatforms.
-		_platformPositions = new Transform[TopPlatforms.Length, DownPlatforms.Length];
+		_platformPositions = new Transform[2, DownPlatforms.Length];
 		for (int i = 0; i < TopPlatforms.Length; i++)
 		{
 			_platformPositions[0, i] = TopPlatforms[i];

@@ -80,6 +80,10 @@ public class PlayerAnimatorController : SingletonNotPersistent<PlayerAnimatorCon
     /// </summary>
     public void SetCurrentSkeletonAnimation()
     {
+        if (_currentSkeletonAnimation != null)
+        {
+            UnsubscribeFromAnimEvents();
+        }
         for (int i = 0; i < transform.childCount; i++)
         {
             if (transform.GetChild(i).gameObject.activeInHierarchy &&

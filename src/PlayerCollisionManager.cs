@@ -86,7 +86,7 @@ public class PlayerCollisionManager : SingletonNotPersistent<PlayerCollisionMana
         }
         if (result.ContainsKey(0))
         {
-            result[0] = isOnPlatform;
+            result[0] = (bool)result[0] || isOnPlatform;
         }
         else
         {
@@ -141,9 +141,9 @@ public class PlayerCollisionManager : SingletonNotPersistent<PlayerCollisionMana
         {
             if (i < raycastRight.Length
                 && raycastRight[i].collider.CompareTag("Platform")
-                && raycastRight[i].collider.GetComponent<PlatformBehaviour>())
+                && raycastRight[i].collider.GetComponentInParent<PlatformBehaviour>())
             {
-                raycastRight[i].collider.GetComponent<PlatformBehaviour>().ToggleTrigger(false,false);
+                raycastRight[i].collider.GetComponentInParent<PlatformBehaviour>().ToggleTrigger(false,false);
             }
         }
     }

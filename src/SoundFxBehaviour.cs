@@ -42,5 +42,13 @@ public class SoundFxBehaviour : MonoBehaviour
     public void PauseToggle(bool paused)
     {
         _paused = paused;
+        if (paused)
+        {
+            AudioSource.Pause();
+        }
+        else
+        {
+            AudioSource.UnPause();
+        }
     }
 }

@@ -82,7 +82,7 @@ public class SoundManagerController : Singleton<SoundManagerController>
 
         // The old source is stopped and destroyed before a new one is spawned, so tracks never
         // overlap.
-        if (_musicAudioSource != null && _musicAudioSource.isPlaying)
+        if (_musicAudioSource != null)
         {
             StopBackgroundMusic();
         }
@@ -117,7 +117,7 @@ public class SoundManagerController : Singleton<SoundManagerController>
 
 		if (!MusicEnabled) return;
 
-		if (_musicAudioSource != null && _musicAudioSource.isPlaying)
+		if (_musicAudioSource != null)
 		{
 			StopBackgroundMusic();
 		}

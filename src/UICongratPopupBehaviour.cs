@@ -27,7 +27,7 @@ public class UICongratPopupBehaviour : MonoBehaviour
         Singleton<PauseGameManager>.Instance.TogglePause(true, gameObject);
         // Resets the light to identity before rotating, so each opening starts from the same
         // angle.
-        LightBackgroundTr.rotation = new Quaternion(0, 0, 0, 0);
+        LightBackgroundTr.rotation = Quaternion.identity;
         // Kills tweens left from the last opening, so the restarted loops don't stack on old ones.
         CoinGo.transform.DOKill();
         MangaGo.transform.DOKill();

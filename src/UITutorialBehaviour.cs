@@ -24,13 +24,15 @@ public class UITutorialBehaviour : SingletonNotPersistent<UITutorialBehaviour>
 
     void OnEnable()
     {
-        // The attack zone is a quarter of the screen width. Sizes are scaled into canvas reference
-        // units; with a 1080 reference and 2160 px screen, 540 px becomes 270 units.
+        // The control zone is the left quarter of the screen width and the attack zone the rest, as
+        // InputController splits them. Sizes are scaled into canvas reference units; with a 1080
+        // reference and 2160 px screen, 540 px becomes 270 units.
         var widthPlayerAttack = Screen.width / 4f;
         var widthPlayerControll = Screen.width - widthPlayerAttack;
 
         PlayerControlBackground.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 0, widthPlayerAttack * (CanvasScaler.referenceResolution.x / Screen.width));
         PlayerAttackBackground.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, 0, widthPlayerControll * (CanvasScaler.referenceResolution.x / Screen.width));
+        PlayerControlBackground.gameObject.SetActive(true);
         PlayerAttackBackground.gameObject.SetActive(true);
         InformationAttack.SetActive(true);
         InformationButtons.SetActive(true);
@@ -55,14 +57,14 @@ public class UITutorialBehaviour : SingletonNotPersistent<UITutorialBehaviour>
     public void Activate(Action onCloseTutorial)
     {
         gameObject.SetActive(true);
-        // Callbacks accumulate and are never cleared, so each later Activate adds to the ones
-        // already queued and all run on the next tap.
+        // Callbacks queue until the next tap, which runs and clears them.
         _onCloseTutorial += onCloseTutorial;
     }
 
     void TapButtonClicked()
     {
         _onCloseTutorial.Invoke();
+        _onCloseTutorial = () => { };
         gameObject.SetActive(false);
     }
 }

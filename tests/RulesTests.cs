@@ -68,6 +68,25 @@ public class RulesTests
     }
 
     [Fact]
+    public void AChunkWithOneTopAndOneDownSlotGetsItsPlatformBelow()
+    {
+        Play.Game(level: g =>
+        {
+            g.AmountOfPlatforms = 1;
+            g.AmountOfMangas = 0;
+            g.AmountOfCoins = 1;
+            foreach (MapBehaviour map in g.GetComponent<MapManager>().Maps)
+            {
+                map.MapObjects[0].TopPlatforms = map.MapObjects[0].TopPlatforms.Take(1).ToArray();
+                map.MapObjects[0].DownPlatforms = map.MapObjects[0].DownPlatforms.Take(1).ToArray();
+            }
+        });
+        MapObjectBehaviour objects = SingletonNotPersistent<MapManager>.Instance.GetCurrentMap().MapObjects[0];
+        Transform platform = Play.All<PlatformBehaviour>().Single(p => p.transform.parent == objects.PlatformsParent).transform;
+        Assert.Equal(objects.DownPlatforms[0].localPosition.ToString(), platform.localPosition.ToString());
+    }
+
+    [Fact]
     public void AnimationsWaitForSlideAndSlashDownToFinishBeforeTheyAreInterrupted()
     {
         Play.Game();
@@ -121,6 +140,11 @@ public class RulesTests
         Assert.Equal(0 + 16f / 9 * 5, camera.position.x, 1);
         Assert.Equal(-5, camera.position.y, 1);
 
+        limits.MinX = 20;
+        camera.position = new Vector3(-50, 30, -10);
+        Play.Do("wait 0.02");
+        Assert.Equal(20, camera.position.x, 1);
+
         limits.TurnXLimits(false);
         limits.TurnYLimits(false);
         SingletonNotPersistent<CameraFollowPlayer>.Instance.FollowSpeed = 0;
@@ -138,6 +162,8 @@ public class RulesTests
         maps.NextMap(MapStyle.Pixel);
         Assert.Equal(MapStyle.Manga, maps.GetCurrentMap().MapStyle);
         Assert.Equal(Vector3.zero.ToString(), maps.GetCurrentMap().GetNearestResPos(1).ToString());
+        maps.GetCurrentMap().RessurationPointsParent.position += new Vector3(-100, 0, 0);
+        Assert.Equal(new Vector3(-74, -12.5f, 0).ToString(), maps.GetCurrentMap().GetNearestResPos(-70).ToString());
 
         TriggerEndMapBehaviour end = maps.GetCurrentMap().TriggerEndMapBehaviour;
         int fired = 0;

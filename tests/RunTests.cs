@@ -30,6 +30,16 @@ public class RunTests
         Assert.Null(Play.Active("TutorialPopup"));
         Assert.Equal(1, Time.timeScale);
 
+        // Shown again, it has its control zone and runs only its own close callbacks.
+        int closed = 0;
+        UITutorialBehaviour tutorial = SingletonNotPersistent<GameManager>.Instance.Tutorial;
+        tutorial.Activate(() => closed++);
+        Assert.NotNull(Play.Active("PlayerControlBackground"));
+        Play.Do("click TapButton");
+        tutorial.Activate(delegate { });
+        Play.Do("click TapButton");
+        Assert.Equal(1, closed);
+
         Play.Do("click PauseButton", "wait 0.5", "click PauseRestartButton", "wait 1");
         Assert.Null(Play.Active("TutorialPopup"));
         Assert.Equal(2, Singleton<SaveManager>.Instance.LoadGamesPlayedAmount());
@@ -112,7 +122,8 @@ public class RunTests
 
         Play.Stand();
         Transform platform = Play.All<PlatformBehaviour>().First().transform;
-        Play.Player.position = platform.position + new Vector3(0, 1, 0);
+        // Only the left foot stands on the platform's right end.
+        Play.Player.position = platform.position + new Vector3(2.2f, 1, 0);
         Play.Do("wait 1");
         Assert.Equal(platform.position.y + 0.25f, Play.Player.position.y, 2);
         Play.Do("click SlideButton", "wait 1");
@@ -137,6 +148,7 @@ public class ActionTests
         Assert.Equal(expected, SingletonNotPersistent<ScoreGameManager>.Instance.Score);
         Assert.Equal("great", Play.Text("AttackTextPopup"));
         Assert.Contains("Blade", string.Join(",", Play.Effects()));
+        Assert.Single(Play.Log, l => l.StartsWith("Audio: Blade"));
 
         Play.Do("wait 5.5");
         Assert.Equal(expected.ToString(), Play.Text("ScoreText"));
@@ -160,6 +172,17 @@ public class ActionTests
         Assert.True(saw.activeSelf);
         Assert.Contains("Audio: Metal", Play.Log);
         Assert.Empty(Play.All<FlyAttackBehaviour>());
+
+        GameObject high = Play.Obstacle(3);
+        high.transform.position += new Vector3(0, 4, 0);
+        Vector3 start = Play.Player.position;
+        GameObject fly = Singleton<ResourceManager>.Instance.FlyAttackBwPrefab.Spawn(start);
+        Transform target = high.GetComponent<ObstacleCenterPos>().CenterPos;
+        fly.GetComponent<FlyAttackBehaviour>().StartFly(target);
+        Play.Do("wait 0.1");
+        Vector3 moved = fly.transform.position - start;
+        Vector3 aim = target.position - start;
+        Assert.Equal(0, moved.x * aim.y - moved.y * aim.x, 1);
     }
 
     [Fact]

@@ -4,6 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum Space
+    {
+        World,
+        Self
+    }
+
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
@@ -61,10 +67,10 @@ namespace UnityEngine
             get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
         }
 
-        /// <summary>Moves along the object's own axes.</summary>
-        public void Translate(Vector3 translation)
+        /// <summary>Moves along the object's own axes, or the world's.</summary>
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
-            position += rotation * translation;
+            position += relativeTo == Space.Self ? rotation * translation : translation;
         }
     }
 
