@@ -129,29 +129,29 @@ public class PlatformBehaviour : MonoBehaviour
 	/// </summary>
 	public void SpawnCoin()
 	{
-		bool isNotSpawned = false;
-		while(!isNotSpawned)
+		bool isSpawned = false;
+		while(!isSpawned)
 		{
 			int randomIndex = Random.Range(0, _placePositions.Length);
 			if (_usedPositions[randomIndex]) continue;
 
 			HandleSpawnCoin(randomIndex);
 
-			isNotSpawned = true;
+			isSpawned = true;
 		}
 	}
 
 	public void SpawnMangaItem()
 	{
-		bool isNotSpawned = false;
-		while(!isNotSpawned)
+		bool isSpawned = false;
+		while(!isSpawned)
 		{
 			int randomIndex = Random.Range(0, _placePositions.Length);
 			if (_usedPositions[randomIndex]) continue;
 
 			HandleSpawnMangaItem(randomIndex);
 
-			isNotSpawned = true;
+			isSpawned = true;
 		}
 	}
 

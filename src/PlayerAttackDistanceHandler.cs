@@ -12,7 +12,7 @@ public class PlayerAttackDistanceHandler
     // great — великолепно 3-5
     // nice — прекрасно 5-5,8
 
-    private static readonly float[][] _storedTiming = new float[][]
+    private static readonly float[][] _storedDistances = new float[][]
     {
         new float[] { 0, 1.5f },
         new float[] { 1.5f, 3 },
@@ -35,9 +35,9 @@ public class PlayerAttackDistanceHandler
         int wordIndex = -1;
         // Bounds are exclusive. A distance of exactly 1.5, 3 or 5, or 5.8 and above, matches no
         // band and shows no word.
-        for (int i = 0; i < _storedTiming.GetLength(0); i++)
+        for (int i = 0; i < _storedDistances.GetLength(0); i++)
         {
-            if (distance > _storedTiming[i][0] && distance < _storedTiming[i][1])
+            if (distance > _storedDistances[i][0] && distance < _storedDistances[i][1])
             {
                 wordIndex = i;
             }

@@ -27,11 +27,11 @@ public class UITutorialBehaviour : SingletonNotPersistent<UITutorialBehaviour>
         // The control zone is the left quarter of the screen width and the attack zone the rest, as
         // InputController splits them. Sizes are scaled into canvas reference units; with a 1080
         // reference and 2160 px screen, 540 px becomes 270 units.
-        var widthPlayerAttack = Screen.width / 4f;
-        var widthPlayerControll = Screen.width - widthPlayerAttack;
+        var widthPlayerControl = Screen.width / 4f;
+        var widthPlayerAttack = Screen.width - widthPlayerControl;
 
-        PlayerControlBackground.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 0, widthPlayerAttack * (CanvasScaler.referenceResolution.x / Screen.width));
-        PlayerAttackBackground.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, 0, widthPlayerControll * (CanvasScaler.referenceResolution.x / Screen.width));
+        PlayerControlBackground.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 0, widthPlayerControl * (CanvasScaler.referenceResolution.x / Screen.width));
+        PlayerAttackBackground.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, 0, widthPlayerAttack * (CanvasScaler.referenceResolution.x / Screen.width));
         PlayerControlBackground.gameObject.SetActive(true);
         PlayerAttackBackground.gameObject.SetActive(true);
         InformationAttack.SetActive(true);
