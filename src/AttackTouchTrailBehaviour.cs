@@ -14,11 +14,11 @@ public class AttackTouchTrailBehaviour : MonoBehaviour
         if (other.CompareTag("Obstacle") && !SingletonNotPersistent<GameManager>.Instance.IsEndGame)
         {
             SingletonNotPersistent<PlayerAttackBehaviour>.Instance.PlayAttackAnim();
-            var iBw = ObjectPoolExtensions.Spawn(Singleton<ResourceManager>.Instance.FlyAttackBwPrefab,
+            var flyAttack = ObjectPoolExtensions.Spawn(Singleton<ResourceManager>.Instance.FlyAttackBwPrefab,
                 SingletonNotPersistent<PlayerMovement>.Instance.transform.position);
             // The obstacle must carry an ObstacleCenterPos component. Without it this line throws.
-            Transform centerPosBw = other.gameObject.GetComponent<ObstacleCenterPos>().CenterPos;
-            iBw.GetComponent<FlyAttackBehaviour>().StartFly(centerPosBw);
+            Transform centerPos = other.gameObject.GetComponent<ObstacleCenterPos>().CenterPos;
+            flyAttack.GetComponent<FlyAttackBehaviour>().StartFly(centerPos);
         }
     }
 

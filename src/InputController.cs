@@ -93,16 +93,16 @@ public class InputController : SingletonNotPersistent<InputController>
         if (leanFinger.StartScreenPosition.x > ControlXScreenSize)
             return;
 
-        var swipie = leanFinger.SwipeDelta;
+        var swipeDelta = leanFinger.SwipeDelta;
         // Each direction needs its axis to dominate strictly, so an exact diagonal fires neither
         // event.
-        if (swipie.x > Mathf.Abs(swipie.y))
+        if (swipeDelta.x > Mathf.Abs(swipeDelta.y))
         {
             OnSwipeToRightControl();
         }
 
         // SWIPE up.
-        if (swipie.y > Mathf.Abs(swipie.x))
+        if (swipeDelta.y > Mathf.Abs(swipeDelta.x))
         {
             OnSwipeToUpControl();
         }

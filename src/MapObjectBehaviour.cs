@@ -279,17 +279,17 @@ public class MapObjectBehaviour : MonoBehaviour
 	{
 		while(maxAmount > 0)
 		{
-			int rIndex0 = Random.Range(0, 2);
-			int rIndex1 = Random.Range(0, _platformPositions.GetLength(1));
+			int randomRow = Random.Range(0, 2);
+			int randomColumn = Random.Range(0, _platformPositions.GetLength(1));
 
-			if (!CanPlacePlatform(rIndex0, rIndex1, _usedPlatformPositions))
+			if (!CanPlacePlatform(randomRow, randomColumn, _usedPlatformPositions))
 				continue;
 
-			_usedPlatformPositions[rIndex0, rIndex1] = true;
+			_usedPlatformPositions[randomRow, randomColumn] = true;
 
-			GameObject platform = _mapBehaviour.PlatformPrefab.Spawn(PlatformsParent, _platformPositions[rIndex0, rIndex1].localPosition);
+			GameObject platform = _mapBehaviour.PlatformPrefab.Spawn(PlatformsParent, _platformPositions[randomRow, randomColumn].localPosition);
 			PlatformBehaviour platformBehaviour = platform.GetComponent<PlatformBehaviour>();
-			platformBehaviour.SetUp(_mapBehaviour, this, new int[] { rIndex0, rIndex1 });
+			platformBehaviour.SetUp(_mapBehaviour, this, new int[] { randomRow, randomColumn });
 			platformBehaviour.SpawnObstacle();
 			_generatedPlatforms.Add(platformBehaviour);
 
@@ -301,17 +301,17 @@ public class MapObjectBehaviour : MonoBehaviour
 	/// Top slot 0 is never used. Any other top slot needs the down slot one column to its left to
 	/// be filled first.
 	/// </summary>
-	bool CanPlacePlatform(int index0, int index1, bool[,] usedPositions)
+	bool CanPlacePlatform(int row, int column, bool[,] usedPositions)
 	{
-		if (index0 == 0 && index1 == 0)
+		if (row == 0 && column == 0)
 		{
 			return false;
 		}
 
-		if (usedPositions[index0, index1])
+		if (usedPositions[row, column])
 			return false;
 
-		if (index0 == 0 && index1 != 0 && !usedPositions[index0 + 1, index1 - 1])
+		if (row == 0 && column != 0 && !usedPositions[row + 1, column - 1])
 			return false;
 
 		return true;

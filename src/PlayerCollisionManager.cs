@@ -154,18 +154,18 @@ public class PlayerCollisionManager : SingletonNotPersistent<PlayerCollisionMana
         Dictionary<int, RaycastHit2D[]> result = new Dictionary<int, RaycastHit2D[]>();
         // Origins sit 0.05 inside each side of the box and 0.01 below its bottom. Starting below
         // the box keeps the player's own collider out of the hits.
-        Vector2 raycastOrigin = new Vector2(_boxCollider2D.bounds.center.x - _boxCollider2D.bounds.extents.x + RayToGroundOffsetX,
+        Vector2 raycastOriginLeft = new Vector2(_boxCollider2D.bounds.center.x - _boxCollider2D.bounds.extents.x + RayToGroundOffsetX,
             _boxCollider2D.bounds.center.y - (_boxCollider2D.bounds.extents.y + RayToGroundOffsetY));
-        Vector2 raycastOrigin2 = new Vector2(_boxCollider2D.bounds.center.x + _boxCollider2D.bounds.extents.x - RayToGroundOffsetX,
+        Vector2 raycastOriginRight = new Vector2(_boxCollider2D.bounds.center.x + _boxCollider2D.bounds.extents.x - RayToGroundOffsetX,
             _boxCollider2D.bounds.center.y - (_boxCollider2D.bounds.extents.y + RayToGroundOffsetY));
 
-        Debug.DrawRay(raycastOrigin, Vector2.down, Color.red);
-        Debug.DrawRay(raycastOrigin2, Vector2.down, Color.red);
+        Debug.DrawRay(raycastOriginLeft, Vector2.down, Color.red);
+        Debug.DrawRay(raycastOriginRight, Vector2.down, Color.red);
 
         // Each ray reaches 0.3 units down, so a surface up to about 0.31 below the collider counts
         // as underfoot.
-        RaycastHit2D[] raycastLeft = Physics2D.RaycastAll(raycastOrigin, Vector2.down, RayToGroundLength);
-        RaycastHit2D[] raycastRight = Physics2D.RaycastAll(raycastOrigin2, Vector2.down, RayToGroundLength);
+        RaycastHit2D[] raycastLeft = Physics2D.RaycastAll(raycastOriginLeft, Vector2.down, RayToGroundLength);
+        RaycastHit2D[] raycastRight = Physics2D.RaycastAll(raycastOriginRight, Vector2.down, RayToGroundLength);
 
         result.Add(0, raycastLeft);
         result.Add(1, raycastRight);

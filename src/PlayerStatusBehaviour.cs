@@ -18,9 +18,9 @@ public class PlayerStatusBehaviour : SingletonNotPersistent<PlayerStatusBehaviou
         SingletonNotPersistent<GameManager>.Instance.PlayerPosBeforeDead = transform.position;
 
         // The cloud spawns at the death spot before the player is shifted 25 units down.
-        var dcb = ObjectPoolExtensions.Spawn(Singleton<ResourceManager>.Instance.DeadCloudPrefab,
+        var deadCloud = ObjectPoolExtensions.Spawn(Singleton<ResourceManager>.Instance.DeadCloudPrefab,
             transform.position).GetComponent<DeadCloudBehaviour>();
-        dcb.OnCompleteAnimation += OnComleteDeadCloudAnimation;
+        deadCloud.OnCompleteAnimation += OnComleteDeadCloudAnimation;
 
         // Непреятная штуковина, иначе игрок сразу же падает на зелень, т.к. слишком стремительное падение
         transform.position =

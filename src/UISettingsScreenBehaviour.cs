@@ -33,16 +33,16 @@ public class UISettingsScreenBehaviour : MonoBehaviour
         BackButton.onClick.RemoveListener(BackButtonClicked);
     }
 
-    void SoundsToggleOnValueChanged(bool arg0)
+    void SoundsToggleOnValueChanged(bool isOn)
     {
         Singleton<SoundManagerController>.Instance.PlayFx(SoundManagerController.FxType.Click);
-        Singleton<SoundManagerController>.Instance.ToggleSoundsEnabled(!arg0);
+        Singleton<SoundManagerController>.Instance.ToggleSoundsEnabled(!isOn);
     }
 
-    void MusicToggleOnValueChanged(bool arg0)
+    void MusicToggleOnValueChanged(bool isOn)
     {
         Singleton<SoundManagerController>.Instance.PlayFx(SoundManagerController.FxType.Click);
-        Singleton<SoundManagerController>.Instance.ToggleMusicEnabled(!arg0);
+        Singleton<SoundManagerController>.Instance.ToggleMusicEnabled(!isOn);
     }
 
     void PrivacyPolicyButtonClicked()
