@@ -41,7 +41,6 @@ public class BackgroundMapChangeManager : SingletonNotPersistent<BackgroundMapCh
 
     private void ChangePos(GameObject gObject, Side side)
     {
-        Vector2 calcPosition = Vector2.zero;
         float x = 0;
         float y = 0;
         SpriteRenderer sprite = gObject.GetComponent<SpriteRenderer>();
@@ -67,8 +66,7 @@ public class BackgroundMapChangeManager : SingletonNotPersistent<BackgroundMapCh
                 y = bottomPos.y + halfCornerSizeY + halfSpriteSizeX;
                 break;
         }
-        calcPosition = new Vector2(x, y);
-        gObject.transform.position = calcPosition;
+        gObject.transform.position = new Vector2(x, y);
     }
 
     /// <summary>

@@ -23,7 +23,6 @@ public class MapChangeManager : SingletonNotPersistent<MapChangeManager>
 		float xPos = prevMapRightWidthPointMapPos.x + widthPos;
 		float yPos = prevMapBottomHeightPointMapPos.y - Mathf.Abs(nextMapTopHeightPointMapLocalPos.y);
 
-		Vector3 pos = new Vector3(xPos, yPos, map.gameObject.transform.position.z);
-		return pos;
+		return new Vector3(xPos, yPos, map.gameObject.transform.position.z);
 	}
 }

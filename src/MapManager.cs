@@ -46,14 +46,10 @@ public class MapManager : SingletonNotPersistent<MapManager>
 		}
 		map.GenerateAllMapObjects();
 
-		Vector3 pos = Vector3.zero;
-
-		Vector3 prevMapPos = Vector3.zero;
-
 		ParallaxManager.Instance.TurnOffPrevParallax();
-		ParallaxManager.Instance.NextParallaxBackground(map.MapStyle, prevMapPos);
+		ParallaxManager.Instance.NextParallaxBackground(map.MapStyle, Vector3.zero);
 
-		map.gameObject.transform.position = pos;
+		map.gameObject.transform.position = Vector3.zero;
 	}
 
 	int GetMapIndex(MapStyle mapStyle)
@@ -85,9 +81,7 @@ public class MapManager : SingletonNotPersistent<MapManager>
 
 		map.gameObject.transform.position = pos;
 
-		// The position was set just above, so this reads the new map's position.
-		Vector3 prevMapPos = MapManager.Instance.GetCurrentMap().gameObject.transform.position;
-		ParallaxManager.Instance.NextParallaxBackground(map.MapStyle, prevMapPos);
+		ParallaxManager.Instance.NextParallaxBackground(map.MapStyle, pos);
 	}
 
 	/// <summary>

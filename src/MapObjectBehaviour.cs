@@ -279,7 +279,7 @@ public class MapObjectBehaviour : MonoBehaviour
 	{
 		while(maxAmount > 0)
 		{
-			int randomRow = Random.Range(0, 2);
+			int randomRow = Random.Range(0, _platformPositions.GetLength(0));
 			int randomColumn = Random.Range(0, _platformPositions.GetLength(1));
 
 			if (!CanPlacePlatform(randomRow, randomColumn, _usedPlatformPositions))

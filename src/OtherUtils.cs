@@ -54,7 +54,7 @@ public class OtherUtils : SingletonNotPersistent<OtherUtils>
         if (divideAmount <= 0)
             yield break;
 
-        float timePerAdd = time / (float)divideAmount;
+        float timePerAdd = time / divideAmount;
         // Integer division, so steps can undershoot; the loop keeps going until the value reaches
         // endAmount.
         int amountPerAdd = deltaAmount / divideAmount;

@@ -64,15 +64,13 @@ public class UICoinPackBehaviour : MonoBehaviour
 
     private void FillPriceInButtons()
     {
-        float price = HandlePrice();
         // The float price is converted with default formatting, e.g. 1.99 shows as "1.99 $".
-        BuyButton.GetComponentInChildren<Text>().text = price + " $";
+        BuyButton.GetComponentInChildren<Text>().text = HandlePrice() + " $";
     }
 
     private void FillAmountInTitle()
     {
-        float amount = HandleCoinsAmount();
-        TitleText.text = amount + " Coins";
+        TitleText.text = HandleCoinsAmount() + " Coins";
     }
 
     private int HandleCoinsAmount()
